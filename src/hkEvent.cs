@@ -1,0 +1,4 @@
+namespace LanroRen {
+    public class hkEvent : hkBaseNode {
+    }
+}

@@ -1,0 +1,6 @@
+namespace LanroRen {
+    public class hkFloatCurvePoint : hkBaseNode {
+        public float Time { get; set; }
+        public float Value { get; set; }
+    }
+}

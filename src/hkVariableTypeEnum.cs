@@ -1,0 +1,5 @@
+namespace LanroRen {
+    public enum hkVariableTypeEnum {
+        Unpinned
+    }
+}
