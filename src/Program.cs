@@ -38,7 +38,7 @@ namespace LanroRen {
         /// </summary>
         public static Form CreateMainWindow( hkRefFile file, List<String> names ) {
             Form window = new Form();
-            window.Text = "Sequence Editor";
+            window.Text = "LanroRen - Sequence Editor";
             window.ClientSize = new System.Drawing.Size( 820, 520 );
             window.KeyPreview = true;
             window.KeyDown += delegate( Object sender, KeyEventArgs e ) {

@@ -333,7 +333,7 @@ namespace LanroRen {
 
         protected override void OnMouseDown( MouseEventArgs e ) {
             base.OnMouseDown( e );
-            Select();
+            Focus();
             if ( e.Button != MouseButtons.Left || e.Y < RulerHeight )
             { return; }
 
