@@ -669,8 +669,9 @@ namespace LanroRen {
         }
 
         /// <summary>
-        /// Clears the graph, then adds one graph curve per curve reference that resolves, with its
-        /// resolving points in list order; references that do not resolve add nothing.
+        /// Clears the graph, then adds one graph curve per curve reference, with the resolving
+        /// points of a resolving curve in list order; a reference that does not resolve adds an
+        /// empty curve so graph curves keep the grid's row indices.
         /// </summary>
         protected void PopulateVarGraph()
         {
@@ -681,9 +682,9 @@ namespace LanroRen {
             {
                 hkFloatCurve curve = seq.FloatCurves.QuickDeref(i);
 
+                int c = this.hkSequenceEditor2Graph1.AddCurve();
                 if (curve != null)
                 {
-                    int c = this.hkSequenceEditor2Graph1.AddCurve();
                     for (int j = 0; j < curve.CurvePoints.RefCount; j++)
                     {
                         hkFloatCurvePoint buff = curve.CurvePoints.QuickDeref(j);
@@ -799,7 +800,7 @@ namespace LanroRen {
                     if (!remove) {
                         if (seq.FloatCurves.RefMissing(i)) {
                             this.variablesGrid.Rows.Add(1);
-                            this.variablesGrid[0, i].Value = "(curve missing)";
+                            this.variablesGrid[0, this.variablesGrid.Rows.Count - 1].Value = "(curve missing)";
                             continue;
                         }
 
