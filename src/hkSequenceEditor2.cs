@@ -900,6 +900,7 @@ namespace LanroRen {
                         variablesGrid.MoveToCell(0, variableExistsIndex, true);
                         variablesGrid.Update();
                         hkUndoSystem.EndGroup("Add New Float Curve to Sequence");
+                        form.Dispose();
                         return;
                     }
 
@@ -926,6 +927,8 @@ namespace LanroRen {
 
                 hkUndoSystem.EndGroup("Add New Float Curve to Sequence");
             }
+
+            form.Dispose();
         }
 
         private void variablesGrid_CurrentCellChanged(object sender, EventArgs e)
@@ -1351,6 +1354,7 @@ namespace LanroRen {
 			{
 				Populate();
 			}
+			smoothpoints.Dispose();
 
 			hkDataStore.DisableDataChangeMessages();
 			ReparentChildRefsToFile(seq, seq.ParentFile.Deref(0));
