@@ -107,7 +107,7 @@ namespace LanroRen {
                     if ( time != wid.Value ) { timeSpinner.ShowColoredBG(); }
                     var evTrigger = wid.ParentObj as hkEventTrigger;
                     if ( evTrigger != null )
-                    { if ( (object)evTrigger.Event.QuickDeref( 0 ) != (object)evt ) { eventNameTextBox.Text = "(Multiple)"; } }
+                    { if ( evTrigger.Event.QuickDeref( 0 ) != evt ) { eventNameTextBox.Text = "(Multiple)"; } }
                 }
             }
         }
@@ -304,9 +304,7 @@ namespace LanroRen {
 
                     // The trigger was appended last, so index RefCount - 1 reads it back: with 3
                     // triggers before the click it is index 3.
-                    int count = refMaker.RefCount;
-                    int index = count - 1;
-                    hkEventTrigger buffer = refMaker.Deref( index );
+                    hkEventTrigger buffer = refMaker.Deref( refMaker.RefCount - 1 );
                     buffer.Time = value;
 
                     // The undo group closes here, before the widget is hooked up, so only the data
@@ -783,8 +781,7 @@ namespace LanroRen {
             List<hkFloatCurve> dangleFloatCurves = new List<hkFloatCurve>();
 
             if (!remove) {
-                Color background = Color.FromArgb(155, 155, 155);
-                variablesGrid.BackgroundColor = background;
+                variablesGrid.BackgroundColor = Color.FromArgb(155, 155, 155);
                 variablesGrid.ClearAll();
             }
 
@@ -959,7 +956,7 @@ namespace LanroRen {
                 }
             }
             hkEventTimeline.UseIntegralTime = isIntegral;
-            this.hkEventTimeline.TimeMultiplier = (float)multi;
+            this.hkEventTimeline.TimeMultiplier = multi;
             this.timeSpinner.ValueMultiplier = multi;
             this.timeSpinner.SetDecimalPlaces(dp);
         }
@@ -1001,8 +998,7 @@ namespace LanroRen {
                     sortedList.Add(c);
                 }
             }
-            CurvePointNodeComparer cc = new CurvePointNodeComparer();
-            sortedList.Sort(cc);
+            sortedList.Sort(new CurvePointNodeComparer());
             return sortedList;
         }
 
