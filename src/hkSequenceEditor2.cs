@@ -304,21 +304,21 @@ namespace LanroRen {
 
                     // The trigger was appended last, so index RefCount - 1 reads it back: with 3
                     // triggers before the click it is index 3.
-                    hkEventTrigger buffer = refMaker.Deref( refMaker.RefCount - 1 );
-                    buffer.Time = value;
+                    hkEventTrigger addedTrigger = refMaker.Deref( refMaker.RefCount - 1 );
+                    addedTrigger.Time = value;
 
                     // The undo group closes here, before the widget is hooked up, so only the data
                     // changes belong to the undoable step.
                     hkUndoSystem.EndGroup( "Add New Event Time to Sequence" );
 
                     // Register the new widget with the timeline object visually
-                    if ( buffer != null ) {
+                    if ( addedTrigger != null ) {
                         // Create and put a widget in the timeline
                         float end = 99999f;
                         // Unlike the widgets made in CloneCallback and PopulateEventGraph, this
                         // one gets no post-change callback.
                         hkClipTimeline.TimelineWidget widget = hkEventTimeline.HookupTimelineWidget(
-                            hkClipTimeline.WidgetDrawType.Generic, buffer, null, new Rectangle( -5, 0, 10, 13 ),
+                            hkClipTimeline.WidgetDrawType.Generic, addedTrigger, null, new Rectangle( -5, 0, 10, 13 ),
                             new hkClipTimeline.Callback( UpdateEventCallback ), null, null, null, "Time", "Time Value Changed", -1, 0f, end, false, 0 );
                         hkEventTimeline.SelectWidget( widget );
                         hkEventTimeline.Invalidate();
@@ -593,17 +593,17 @@ namespace LanroRen {
                 hkBaseNode node = hkDataStore.Selections.QuickDeref( i );
                 if ( node != null ) {
 
-                    hkEventTrigger eT = node as hkEventTrigger;
-                    if ( eT != null ) {
+                    hkEventTrigger trigger = node as hkEventTrigger;
+                    if ( trigger != null ) {
 
 
                         // Point to this hkSequence which owns this hkEventTrigger
-                        hkBaseNode owner = eT.ParentNodes.QuickDeref( 0 );
+                        hkBaseNode owner = trigger.ParentNodes.QuickDeref( 0 );
                         if ( owner is hkSequence ) {
                             if ( !parents.Contains( owner ) ) {
                                 parents.Add( owner );
                             }
-                            lastSelectedTriggers.Add( eT );
+                            lastSelectedTriggers.Add( trigger );
                         }
                     }
                 }
@@ -685,10 +685,10 @@ namespace LanroRen {
                 {
                     for (int j = 0; j < curve.CurvePoints.RefCount; j++)
                     {
-                        hkFloatCurvePoint buff = curve.CurvePoints.QuickDeref(j);
-                        if (buff != null)
+                        hkFloatCurvePoint point = curve.CurvePoints.QuickDeref(j);
+                        if (point != null)
                         {
-                            this.hkSequenceEditor2Graph1.AddPoint(buff.Time, buff.Value, c);
+                            this.hkSequenceEditor2Graph1.AddPoint(point.Time, point.Value, c);
                         }
                     }
                 }
@@ -737,16 +737,16 @@ namespace LanroRen {
 
             for (int i = 0; i < seq.EventTriggers.RefCount; i++)
             {
-                hkEventTrigger buff = seq.EventTriggers.QuickDeref(i);
-                if (buff != null)
+                hkEventTrigger trigger = seq.EventTriggers.QuickDeref(i);
+                if (trigger != null)
                 {
                     float end = 99999;
-                    hkClipTimeline.TimelineWidget tlw = hkEventTimeline.HookupAndMaybeMergeTimelineWidget(hkClipTimeline.WidgetDrawType.Generic, buff, null, new Rectangle(-5, 0, 10, 13), new hkClipTimeline.Callback(UpdateEventCallback), new hkClipTimeline.Callback(EventPostChangeCallback), null, null, "Time", "Event Time Value Changed", -1, 0.0f, end, false, 0);
+                    hkClipTimeline.TimelineWidget widget = hkEventTimeline.HookupAndMaybeMergeTimelineWidget(hkClipTimeline.WidgetDrawType.Generic, trigger, null, new Rectangle(-5, 0, 10, 13), new hkClipTimeline.Callback(UpdateEventCallback), new hkClipTimeline.Callback(EventPostChangeCallback), null, null, "Time", "Event Time Value Changed", -1, 0.0f, end, false, 0);
 
                     // Merged triggers return the same widget, so the Contains check stops one
                     // widget from being added twice.
-                    if (lastSelectedTriggers.Contains(buff) && !widgetsToReselect.Contains(tlw))
-                        widgetsToReselect.Add(tlw);
+                    if (lastSelectedTriggers.Contains(trigger) && !widgetsToReselect.Contains(widget))
+                        widgetsToReselect.Add(widget);
                 }
             }
             // Cleared so a later rebuild does not reselect from a stale selection.
@@ -801,8 +801,8 @@ namespace LanroRen {
                             continue;
                         }
 
-                        hkFloatCurve buff = seq.FloatCurves.Deref(i);
-                        hkFloatVariable floatVar = buff.Variable.QuickDeref(0);
+                        hkFloatCurve curve = seq.FloatCurves.Deref(i);
+                        hkFloatVariable floatVar = curve.Variable.QuickDeref(0);
                         if (floatVar == null) {
                             dangleFloatCurves.Add(seq.FloatCurves.Deref(i));
                             continue;
@@ -814,9 +814,9 @@ namespace LanroRen {
                 }
             }
             // remove curves whose variable is gone
-            foreach (hkFloatCurve flt in dangleFloatCurves) {
+            foreach (hkFloatCurve curve in dangleFloatCurves) {
                 hkUndoSystem.Disable();
-                hkDataStore.DeleteObject(flt);
+                hkDataStore.DeleteObject(curve);
                 hkUndoSystem.Enable();
             }
 
@@ -991,11 +991,11 @@ namespace LanroRen {
                     if (curve.CurvePoints.RefMissing(j))
                     { continue; }
                     hkFloatCurvePoint currPoint = curve.CurvePoints.Deref(j);
-                    CurvePointNode c = new CurvePointNode();
-                    c.Curve = curve;
-                    c.CurvePoint = currPoint;
-                    c.Time = currPoint.Time;
-                    sortedList.Add(c);
+                    CurvePointNode node = new CurvePointNode();
+                    node.Curve = curve;
+                    node.CurvePoint = currPoint;
+                    node.Time = currPoint.Time;
+                    sortedList.Add(node);
                 }
             }
             sortedList.Sort(new CurvePointNodeComparer());
@@ -1130,8 +1130,8 @@ namespace LanroRen {
                     hkUndoSystem.BeginGroup( "Edit Variable Point" );
 
                     hkFloatCurve curve = seq.FloatCurves.Deref( priorCurveRowIndex );
-                    hkFloatCurvePoint tsp = curve.CurvePoints.Deref( hkSequenceEditor2Graph1.SelectedCoordIndex );
-                    tsp.Value = newValue;
+                    hkFloatCurvePoint point = curve.CurvePoints.Deref( hkSequenceEditor2Graph1.SelectedCoordIndex );
+                    point.Value = newValue;
 
                     hkUndoSystem.EndGroup( "Edit Variable Point" );
                 }
@@ -1146,7 +1146,7 @@ namespace LanroRen {
 
             if ( e.KeyData == Keys.Enter )
             {
-                TextBox varValTextBox = (TextBox)sender;
+                TextBox varTimeTextBox = (TextBox)sender;
 
                 int priorCurveRowIndex = -1;
                 if ( variablesGrid.CurrentCell != null )
@@ -1160,14 +1160,14 @@ namespace LanroRen {
                 if ( hkSequenceEditor2Graph1.SelectedCoordIndex != -1 )
                 {
                     float newTime;
-                    if ( !float.TryParse( varValTextBox.Text, out newTime ) )
+                    if ( !float.TryParse( varTimeTextBox.Text, out newTime ) )
                     { return; }
                     hkSequenceEditor2Graph1.ChangePoint( newTime, 0 );
                     hkUndoSystem.BeginGroup( "Edit Variable Point" );
 
                     hkFloatCurve curve = seq.FloatCurves.Deref( priorCurveRowIndex );
-                    hkFloatCurvePoint tsp = curve.CurvePoints.Deref( hkSequenceEditor2Graph1.SelectedCoordIndex );
-                    tsp.Time = newTime;
+                    hkFloatCurvePoint point = curve.CurvePoints.Deref( hkSequenceEditor2Graph1.SelectedCoordIndex );
+                    point.Time = newTime;
 
                     hkUndoSystem.EndGroup( "Edit Variable Point" );
                 }
@@ -1485,10 +1485,10 @@ namespace LanroRen {
 		private void chooseButton_Click(object sender, EventArgs e)
 		{
 			hkClipTimeline.TimelineWidget widget = hkEventTimeline.GetSelectedWidget();
-			List<hkClipTimeline.TimelineWidget> sws = hkEventTimeline.GetSelectedWidgets();
+			List<hkClipTimeline.TimelineWidget> selectedWidgets = hkEventTimeline.GetSelectedWidgets();
 
-			if (sws.Count == 0)
-			{ sws.Add(widget); }
+			if (selectedWidgets.Count == 0)
+			{ selectedWidgets.Add(widget); }
 
 			if (widget == null)
 			{ return; }
@@ -1514,7 +1514,7 @@ namespace LanroRen {
 				{
 					hkUndoSystem.BeginGroup("Change Event for Trigger");
 					hkEventTrigger trig;
-					foreach (hkClipTimeline.TimelineWidget w in sws)
+					foreach (hkClipTimeline.TimelineWidget w in selectedWidgets)
 					{
 						trigger = w.ParentObj as hkEventTrigger;
 						if (w.ParentObjList != null)
@@ -1537,14 +1537,14 @@ namespace LanroRen {
 						}
 						else
 						{
-							hkEvent evnt2 = form.NewSelectionTargets[0].OwnerObj as hkEvent;
-							string eventName2 = evnt2.Name;
-							List<hkIRefFileItem> events2 = refFile.EnumItems(typeof(hkEvent), eventName2, 1, 1);
-							if (events2.Count == 0)
+							hkEvent evnt = form.NewSelectionTargets[0].OwnerObj as hkEvent;
+							string eventName = evnt.Name;
+							List<hkIRefFileItem> events = refFile.EnumItems(typeof(hkEvent), eventName, 1, 1);
+							if (events.Count == 0)
 							{ throw new Exception("Event could not be located, this should not happen."); }
-							hkEvent newEvent2 = events2[0] as hkEvent;
+							hkEvent newEvent = events[0] as hkEvent;
 							trigger.Event.ClearRefs();
-							trigger.Event.AddRef(newEvent2.ParentNodes);
+							trigger.Event.AddRef(newEvent.ParentNodes);
 						}
 						UpdateEventTabControls(w);
 					}
@@ -1584,13 +1584,13 @@ namespace LanroRen {
 				{
 					if (hkEventTimeline.ContainsFocus)
 					{
-						List<hkClipTimeline.TimelineWidget> sws = hkEventTimeline.GetSelectedWidgets();
-						if (sws.Count == 0)
-							sws.Add(hkEventTimeline.GetSelectedWidget());
+						List<hkClipTimeline.TimelineWidget> selectedWidgets = hkEventTimeline.GetSelectedWidgets();
+						if (selectedWidgets.Count == 0)
+							selectedWidgets.Add(hkEventTimeline.GetSelectedWidget());
 
-						if (sws.Count > 0)
+						if (selectedWidgets.Count > 0)
 						{
-							foreach (hkClipTimeline.TimelineWidget widget in sws)
+							foreach (hkClipTimeline.TimelineWidget widget in selectedWidgets)
 							{
 								// The fallback can add a null widget, which is skipped here.
 								if (widget != null)
