@@ -4,7 +4,7 @@ namespace LanroRen.Tests {
     using System.Linq;
     using static hkTestBed;
 
-    /// <summary>Data model, store, message pump and scratch-pad rules that the jobs rest on.</summary>
+    /// <summary>Data model, store, message pump and scratch-pad rules that the editor rests on.</summary>
     public static class hkDataStoreTests {
         #region References and store
 

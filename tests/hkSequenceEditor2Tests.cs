@@ -7,7 +7,7 @@ namespace LanroRen.Tests {
     using CustomControls;
     using static hkTestBed;
 
-    /// <summary>The jobs of DESIGN.md, one test each, run on the main window as the start builds it.</summary>
+    /// <summary>What a user does in the editor, one test each, run on the main window as the start builds it.</summary>
     public static class hkSequenceEditor2Tests {
         #region Helpers
 
@@ -53,9 +53,9 @@ namespace LanroRen.Tests {
 
         #endregion
 
-        #region Jobs
+        #region User tasks
 
-        public static void TestJob01_OpenShowsCurvesAndTriggers() {
+        public static void TestOpenShowsCurvesAndTriggers() {
             Open( null );
             Assert.Equal( "Speed Lean", String.Join( " ", GridNames() ), "grid rows" );
             Assert.Equal( "0 1 2 3", Str( Points( 0 ).Select( p => p.X ) ), "graph curve 0 times" );
@@ -64,7 +64,7 @@ namespace LanroRen.Tests {
             Assert.True( WidgetOf( Node<hkEventTrigger>( "JumpStart" ) ).Value == 2.5f, "widget holds its trigger" );
         }
 
-        public static void TestJob02_AddAndRemoveVariableCurve() {
+        public static void TestAddAndRemoveVariableCurve() {
             Open( null );
             Answer( Choose( "Blend" ) );
             Click( F<Button>( "addVariableButton" ) );
@@ -87,7 +87,7 @@ namespace LanroRen.Tests {
             Assert.Equal( "0 1 2 3", Str( Points( 0 ).Select( p => p.X ) ), "graph keeps Speed" );
         }
 
-        public static void TestJob03_GraphPointsAddMoveDelete() {
+        public static void TestGraphPointsAddMoveDelete() {
             Open( null );
             hkFloatCurve speed = Node<hkFloatCurve>( "SpeedCurve" );
             Click( F<ToolStripButton>( "varAddPointButton" ) );
@@ -115,7 +115,7 @@ namespace LanroRen.Tests {
             Assert.Equal( Str( Times( speed ) ), Str( Points( 0 ).Select( p => p.X ) ), "graph matches the data" );
         }
 
-        public static void TestJob04_EditSelectedPointInTextBoxes() {
+        public static void TestEditSelectedPointInTextBoxes() {
             Open( null );
             hkFloatCurvePoint s1 = Node<hkFloatCurvePoint>( "S1" );
             Click( F<ToolStripButton>( "varSelectPointButton" ) );
@@ -139,7 +139,7 @@ namespace LanroRen.Tests {
             return new double[] { Get<double>( Graph, "m_x0" ), Get<double>( Graph, "m_x1" ), Get<double>( Graph, "m_y0" ), Get<double>( Graph, "m_y1" ) };
         }
 
-        public static void TestJob05_GraphViewZoomAndReset() {
+        public static void TestGraphViewZoomAndReset() {
             Open( null );
             Click( F<ToolStripButton>( "toolStripButton1" ) );
             Click( F<ToolStripButton>( "toolStripButton2" ) );
@@ -163,7 +163,7 @@ namespace LanroRen.Tests {
             Assert.True( Math.Abs( v[1] - v[0] - 8 ) < 0.01 && Math.Abs( v[3] - v[2] - 8 ) < 0.01, "wheel up zooms in: " + String.Join( " ", v ) );
         }
 
-        public static void TestJob06_SmoothCurrentCurve() {
+        public static void TestSmoothCurrentCurve() {
             Open( null );
             Answer( delegate( Form dialog ) { OK( dialog ); } );
             Click( F<ToolStripButton>( "toolStripButtonSmooth" ) );
@@ -173,7 +173,7 @@ namespace LanroRen.Tests {
             Assert.Equal( "1 2 0.5", Str( Values( Node<hkFloatCurve>( "LeanCurve" ) ) ), "other curve kept" );
         }
 
-        public static void TestJob07_LoadVariablesAndEventsFromCache() {
+        public static void TestLoadVariablesAndEventsFromCache() {
             Open( null );
             new hkGamePreview( System.IO.Path.Combine( Dir, "stubs", "CacheRecording.txt" ), Walk );
             Answer( Choose( "Speed", "Blend" ) );
@@ -191,7 +191,7 @@ namespace LanroRen.Tests {
             Assert.Equal( "0.5 1.5 2.5 0.4 1.2 2.1 2.8", Str( Widgets.Select( w => w.Value ) ), "timeline shows them" );
         }
 
-        public static void TestJob08_AssignAndUnassignSequence() {
+        public static void TestAssignAndUnassignSequence() {
             Open( null );
             hkCharacter hero = Node<hkCharacter>( "Hero" );
             Button button = F<Button>( "assignToCharacterButton" );
@@ -205,7 +205,7 @@ namespace LanroRen.Tests {
             Assert.Equal( "AssignSeqToChar", button.ImageKey, "key un-assigned" );
         }
 
-        public static void TestJob09_CreateCloneDeleteMoveTriggers() {
+        public static void TestCreateCloneDeleteMoveTriggers() {
             Open( null );
             hkEventTrigger jump = Node<hkEventTrigger>( "JumpStart" );
             AtTime( "Down", 2.5f );
@@ -239,7 +239,7 @@ namespace LanroRen.Tests {
             Assert.Equal( Walk.EventTriggers.RefCount, Widgets.Count, "one widget per trigger" );
         }
 
-        public static void TestJob10_SelectTriggersAndChangeEvent() {
+        public static void TestSelectTriggersAndChangeEvent() {
             Open( null );
             hkEventTrigger left = Node<hkEventTrigger>( "StepLeft" ), right = Node<hkEventTrigger>( "StepRight" ), jump = Node<hkEventTrigger>( "JumpStart" );
             AtTime( "Down", 0.5f );
@@ -263,7 +263,7 @@ namespace LanroRen.Tests {
             Assert.Equal( "Land", EventName(), "name shown" );
         }
 
-        public static void TestJob11_PlaybackMarkerAndElapsedLine() {
+        public static void TestPlaybackMarkerAndElapsedLine() {
             Open( null );
             Call( Graph, "OnMouseHover", EventArgs.Empty );
             hkGamePreview preview = new hkGamePreview( System.IO.Path.Combine( Dir, "stubs", "CacheRecording.txt" ), Walk );
@@ -278,7 +278,7 @@ namespace LanroRen.Tests {
             Assert.True( Graph.DrawTimeElapsed && Graph.ElapsedTime == elapsed, "graph elapsed line at " + Graph.ElapsedTime );
         }
 
-        public static void TestJob12_SettingsZoomDirectionAndFrames() {
+        public static void TestSettingsZoomDirectionAndFrames() {
             String settings = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "LanroRenSettings.ini" );
             System.IO.File.WriteAllText( settings, "General.ReverseZoomDirection = true\nPlayback.TimeDisplayUnits = Frames\n" );
             Open( null );
@@ -297,14 +297,14 @@ namespace LanroRen.Tests {
             Assert.Equal( 1.5f, Node<hkEventTrigger>( "StepLeft" ).Time, "typed frames become seconds" );
         }
 
-        public static void TestJob13_StartWithTriggersSelected() {
+        public static void TestStartWithTriggersSelected() {
             Open( null, "StepLeft", "JumpStart" );
             Assert.True( Get<hkRefMaker<hkBaseNode>>( Editor, "m_nodeRef" ).QuickDeref( 0 ) == Walk, "their sequence shown" );
             Assert.Equal( "JumpStart StepLeft", String.Join( " ", Timeline.GetSelectedWidgets().Select( w => ( (hkBaseNode)w.ParentObj ).Name ).OrderBy( n => n ) ), "triggers selected" );
             Assert.Equal( "(Multiple)", EventName(), "selection shown" );
         }
 
-        public static void TestJob14_CleanUpOnOpen() {
+        public static void TestCleanUpOnOpen() {
             Open( DataWith( "FloatCurves SpeedCurve LeanCurve\n    EventTriggers StepLeft", "FloatCurves SpeedCurve LeanCurve NoCurve BlendCurve\n    EventTriggers Ghost StepLeft",
                 "hkFloatCurve SpeedCurve", "hkFloatCurve BlendCurve\n    Variable Gone\nhkFloatCurve SpeedCurve" ) );
             Assert.Equal( "Speed Lean (curve missing)", String.Join( " ", GridNames() ), "grid" );
